@@ -1,0 +1,47 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh run of the example's session, seeded, driven with the commands a player types.
+/// </summary>
+internal sealed class Game
+{
+    public readonly StringWriter Screen = new StringWriter();
+    private readonly Session _session;
+
+    public Game(int seed = 1, bool play = true)
+    {
+        UnityEngine.Random.InitState(seed);
+        _session = new Session(Screen);
+        if (play)
+        {
+            Do("button Play");
+        }
+    }
+
+    /// <summary>Runs the commands; false once the game has quit.</summary>
+    public bool Do(params string[] commands)
+    {
+        bool running = true;
+        foreach (var command in commands)
+        {
+            running = _session.Execute(command);
+        }
+        return running;
+    }
+
+    public static Node Node(string code) => GameObject.Find("Node_" + code).GetComponent<Node>();
+
+    public static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+    public static bool Visible(string code) => Node(code).GetComponent<Collider>().enabled;
+
+    /// <summary>Sets the bonus that a node rolled at its start, as a roll would.</summary>
+    public static void Hide(string code, EPowerUp bonus) =>
+        typeof(Node).GetProperty("Bonus", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Node(code), bonus);
+}
