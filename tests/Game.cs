@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -20,7 +21,12 @@ internal sealed class Game
         _session = new Session(Screen);
         if (play)
         {
-            Do("button Play");
+            // The nodes roll their bonuses in the game's first frame; a test hides its own after it.
+            Do("button Play", "wait 0.02");
+            foreach (var node in Scenes.Nodes)
+            {
+                Hide(node.Code, EPowerUp.None);
+            }
         }
     }
 
@@ -33,6 +39,16 @@ internal sealed class Game
             running = _session.Execute(command);
         }
         return running;
+    }
+
+    /// <summary>Runs frames until the condition holds, for at most the given seconds of game time.</summary>
+    public bool RunUntil(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds / 0.02f && !condition(); i++)
+        {
+            Do("wait 0.02");
+        }
+        return condition();
     }
 
     public static Node Node(string code) => GameObject.Find("Node_" + code).GetComponent<Node>();
