@@ -66,14 +66,15 @@ public class APM : MonoBehaviour
             apmsEWA = _beta * apmsEWA + _minus * _cM.apmsPlayer;
             // Scaled up by 15%, then by a random factor between 0.95 and 1.05: an average of 2
             // gives 2.3, then between about 2.19 and 2.42.
-            apms = apmsEWA * (1f + _eccentricityPercent);
-            apms *= UnityEngine.Random.Range(_similarityPercent, 1f + _diSimPercent);
-            // Each assignment to apms fires Callback, so the AI sees the raw, scaled and clamped
-            // values as separate updates in one sample.
-            if (apms <= 1f)
+            float sample = apmsEWA * (1f + _eccentricityPercent);
+            sample *= UnityEngine.Random.Range(_similarityPercent, 1f + _diSimPercent);
+            // Each assignment to apms fires Callback, so the sample is clamped first and assigned
+            // once.
+            if (sample <= 1f)
             {
-                apms = 1f;
+                sample = 1f;
             }
+            apms = sample;
             // Keeping the average at 1 or more stops it decaying toward zero while the player is
             // idle.
             if (apmsEWA <= 1f)

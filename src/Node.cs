@@ -393,11 +393,14 @@ public class Node : MonoBehaviour
             onConquest = () =>
             {
                 // Order matters here. OnConquest sets Status before RefreshNode reads it, and the
-                // bonus goes to PowerupManager before UpdateBonus clears it. The bonus is added
-                // whichever side captured.
+                // bonus goes to PowerupManager before UpdateBonus clears it. As in PutGen, only a
+                // Player1 capture gets the bonus.
                 OnConquest(data);
                 RefreshNode();
-                Container.Get<PowerupManager>().Add(Bonus);
+                if (Status == EPossession.Player1)
+                {
+                    Container.Get<PowerupManager>().Add(Bonus);
+                }
                 UpdateBonus();
             };
         }
@@ -605,8 +608,7 @@ public class Node : MonoBehaviour
     /// <returns></returns>
     private bool    CanUse(EPowerUp pw, EPossession player)
     {
-        // The checks below read _cachedData.status, which holds the status written by this node's
-        // last OnClick branch, not Status. PowerupManager must also allow the power-up.
+        // The checks below read the node's Status. PowerupManager must also allow the power-up.
         if (_capturing == true)
             return false;
         // gets the other player "team"
@@ -617,13 +619,13 @@ public class Node : MonoBehaviour
         if (Container.Get<PowerupManager>().CanUse(pw))
         {
             // generator can only be used on nodes that are not free
-            if (pw == EPowerUp.Generator && _cachedData.status != EPossession.None)
+            if (pw == EPowerUp.Generator && Status != EPossession.None)
             {
                 return true;
             }
 
             // nuke can only be used in other's nodes
-            if (pw == EPowerUp.Nuke && _cachedData.status == cPlayer)
+            if (pw == EPowerUp.Nuke && Status == cPlayer)
             {
                 return true;
             }
@@ -636,13 +638,13 @@ public class Node : MonoBehaviour
             }
 
             // booster can be used anywhere player has node
-            if (pw == EPowerUp.Boost && _cachedData.status == player)
+            if (pw == EPowerUp.Boost && Status == player)
             {
                 return true;
             }
 
             // lock can only be used on the player's own nodes
-            if (pw == EPowerUp.Lock && _cachedData.status == player)
+            if (pw == EPowerUp.Lock && Status == player)
             {
                 return true;
             }

@@ -225,4 +225,44 @@ public class GameSceneTests
         Assert.Equal(new[] { Game.Node("01") }, path);
         Assert.Equal(205, new ActionChooser(ai).Metric(path));
     }
+
+    [Fact]
+    public void Boost_WorksOnTheStartNode()
+    {
+        var game = new Game();
+        Game.Hide("01", EPowerUp.Boost);
+        game.Do("click Node_01", "wait 1.1", "key 5", "click Node_00");
+
+        Assert.Equal(150, Game.Node("00").value);
+        Assert.Equal("0", Game.Text("BoostStock"));
+    }
+
+    [Fact]
+    public void AiCapture_LeavesThePlayersStockAlone()
+    {
+        var game = new Game();
+        Game.Hide("30", EPowerUp.Spy);
+        Assert.True(game.RunUntil(() => Game.Node("30").Status == EPossession.Player2, 10));
+
+        Assert.Equal("0", Game.Text("SpyStock"));
+    }
+
+    [Fact]
+    public void Apm_HandsTheAiOneValueASecond()
+    {
+        var game = new Game();
+        game.Do("wait 0.3");
+        var apm = UnityEngine.Object.FindObjectOfType<APM>();
+        var values = new List<float>();
+        var ai = apm.Callback;
+        apm.Callback = v =>
+        {
+            values.Add(v);
+            ai(v);
+        };
+        game.Do("click Node_01", "key 1", "key 2", "wait 3");
+
+        Assert.Equal(3, values.Count);
+        Assert.All(values, v => Assert.True(v >= 1));
+    }
 }
