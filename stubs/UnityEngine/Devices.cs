@@ -77,7 +77,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform;
-        public float distance;
     }
 
     /// <summary>A top-down orthographic view of the x-z plane, centred on the camera's x and z.</summary>
@@ -132,7 +131,7 @@ namespace UnityEngine
                 if (distance >= 0 && distance <= nearest)
                 {
                     nearest = distance;
-                    hitInfo = new RaycastHit { transform = collider.transform, distance = distance };
+                    hitInfo = new RaycastHit { transform = collider.transform };
                 }
             }
             return hitInfo.transform != null;
