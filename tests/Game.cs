@@ -12,13 +12,12 @@ using Xunit;
 /// </summary>
 internal sealed class Game
 {
-    public readonly StringWriter Screen = new StringWriter();
     private readonly Session _session;
 
-    public Game(int seed = 1, bool play = true)
+    public Game(bool play = true)
     {
-        UnityEngine.Random.InitState(seed);
-        _session = new Session(Screen);
+        UnityEngine.Random.InitState(1);
+        _session = new Session(TextWriter.Null);
         if (play)
         {
             // The nodes roll their bonuses in the game's first frame; a test hides its own after it.
