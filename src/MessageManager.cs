@@ -32,9 +32,12 @@ public sealed class MessageManager : MonoBehaviour, IManager
     {
         if (_dict.ContainsKey(key))
         {
-            // Removing the last handler leaves the key holding null, and FireEvent on that key
-            // would throw.
+            // Removing the last handler removes the key, so FireEvent on it does nothing.
             _dict[key] -= action;
+            if (_dict[key] == null)
+            {
+                _dict.Remove(key);
+            }
         }
     }
 

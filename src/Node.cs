@@ -240,12 +240,13 @@ public class Node : MonoBehaviour
     /// </summary>
     private void    Disconnect()
     {
-           // Status goes back to None and Fix is cleared. _capturing and any bound capture
-           // callbacks are left as they are.
+           // Status goes back to None, with its house, and Fix is cleared. _capturing and any
+           // bound capture callbacks are left as they are.
            _colorer.Activate(Color.white);
            Active = false;
            Fix = false;
            Status = EPossession.None;
+           SwapHouses();
     }
 
     /// <summary>
@@ -596,6 +597,7 @@ public class Node : MonoBehaviour
             // stays false. Fix is left as it is.
             Status = EPossession.None;
             Active = false;
+            SwapHouses();
         }
     }
 

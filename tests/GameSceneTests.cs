@@ -119,13 +119,15 @@ public class GameSceneTests
     {
         var game = new Game();
         Game.Hide("02", EPowerUp.Nuke);
+        Game.Hide("01", EPowerUp.Boost);
         game.Do("click Node_02", "click Node_01", "wait 1.1", "click Node_10", "wait 2.1");
         Assert.Equal(EPossession.Player1, Game.Node("10").Status);
 
-        game.Do("key 4", "rclick Node_01", "wait 2.1");
+        game.Do("key 4", "rclick Node_01", "wait 2.1", "key 5", "click Node_10");
 
         Assert.Equal(EPossession.None, Game.Node("10").Status);
         Assert.Equal(Color.white, Game.Node("10").GetColor());
+        Assert.Equal(250, Game.Node("10").value);
         Assert.Equal(EPossession.Player1, Game.Node("02").Status);
         Assert.Equal(EPossession.Player1, Game.Node("00").Status);
     }

@@ -87,12 +87,15 @@ public class RulesTests
         var heard = new List<string>();
         Action<object> first = o => heard.Add("first " + o);
         messages.Register("key", first);
-        messages.Register("key", o => heard.Add("second " + o));
+        Action<object> second = o => heard.Add("second " + o);
+        messages.Register("key", second);
 
         messages.FireEvent("other", 1);
         messages.FireEvent("key", 2);
         messages.Unregister("key", first);
         messages.FireEvent("key", 3);
+        messages.Unregister("key", second);
+        messages.FireEvent("key", 4);
 
         Assert.Equal(new[] { "first 2", "second 2", "second 3" }, heard);
     }
