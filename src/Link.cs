@@ -43,7 +43,7 @@ public class Link : MonoBehaviour
         // and thickness.
         tmp.x = (_canal.transform.localScale.x) * (_linked[1].transform.position - _linked[0].transform.position).magnitude;
         tmp.y = (_canal.transform.localScale.y);
-        tmp.z = (_canal.transform.localScale.x);
+        tmp.z = (_canal.transform.localScale.z);
         // LookRotation points z toward the far node; the extra 90° about y turns the canal's x
         // axis along the link.
         _canal.transform.rotation = Quaternion.AngleAxis(90, Vector3.up) * Quaternion.LookRotation((_linked[1].transform.position - _linked[0].transform.position), Vector3.up);
