@@ -47,7 +47,7 @@ public class NodeManager : MonoBehaviour, IManager
                 }
             }
             // The ?. skips the event if no MessageManager is registered.
-            Container.Get<MessageManager>()?.FireEvent("on possession", tmp);
+            Container.Get<MessageManager>()?.FireEvent(Node.ON_POSSESSION, tmp);
         }
     }
 

@@ -18,7 +18,7 @@ public class ScoreManager : MonoBehaviour, IManager
 
     void Start()
     {
-        Container.Get<MessageManager>().Register("on possession", UpdateScore);
+        Container.Get<MessageManager>().Register(Node.ON_POSSESSION, UpdateScore);
     }
 
     private void UpdateScore(object obj)

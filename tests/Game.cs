@@ -43,7 +43,7 @@ internal sealed class Game
     /// <summary>Runs frames until the condition holds, for at most the given seconds of game time.</summary>
     public bool RunUntil(Func<bool> condition, float seconds)
     {
-        for (int i = 0; i < seconds / 0.02f && !condition(); i++)
+        for (int i = 0; i < seconds / Engine.FrameSeconds && !condition(); i++)
         {
             Do("wait 0.02");
         }
