@@ -80,9 +80,7 @@ public class AiController : MonoBehaviour
         }
 
         // Owned and front are rebuilt from every node's status rather than patched.
-        Owned = null;
         Owned = new List<Node>();
-        Front = null;
         Front = new List<Node>();
         foreach (var node in _nm.Nodes)
         {

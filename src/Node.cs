@@ -143,7 +143,7 @@ public class Node : MonoBehaviour
         float chance = UnityEngine.Random.value;
         // Gives a whole number from -1 to 9. 0-2 is Spy, 3-4 Generator, 5-6 Nuke, 7-8 Boost, 9
         // Lock. For example 0.37 gives 3.7 - 0.51 = 3.19, which rounds to 3, a Generator.
-        float chanceBonus = (float)Mathf.Round(UnityEngine.Random.value * 10 - 0.51f);
+        float chanceBonus = Mathf.Round(UnityEngine.Random.value * 10 - 0.51f);
         if (chance > 0.5)
         {
             Unknown.SetActive(true);
