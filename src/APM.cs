@@ -4,7 +4,7 @@ using UnityEngine;
 public class APM : MonoBehaviour
 {
     private float _beta = 0.78f;
-    private float _minus;
+    private float _sampleWeight;
     private int _biasCorrection;
     private float _similarityPercent = 0.95f;
     private float _diSimPercent;
@@ -34,10 +34,10 @@ public class APM : MonoBehaviour
     {
         // With beta 0.78 the new sample weight is 0.22, and 1/0.22 ≈ 4.5 truncates to a bias
         // correction of 4.
-        _minus = 1f - _beta;
-        _biasCorrection = (int)(Mathf.Min((1f / _minus), 100)); // time of initialisation
+        _sampleWeight = 1f - _beta;
+        _biasCorrection = (int)(Mathf.Min((1f / _sampleWeight), 100)); // time of initialisation
         _diSimPercent = 1 - _similarityPercent;
-        Debug.LogFormat("{0} {1} {2}", _minus, _biasCorrection, _diSimPercent);
+        Debug.LogFormat("{0} {1} {2}", _sampleWeight, _biasCorrection, _diSimPercent);
     }
 
     private void Start()
@@ -63,7 +63,7 @@ public class APM : MonoBehaviour
             // Formula we are using :
             // apmsEWA(t) = beta * apmsEWA(t-1) + ( 1 - beta ) * apmsPlayer(t)
 
-            apmsEWA = _beta * apmsEWA + _minus * _cM.apmsPlayer;
+            apmsEWA = _beta * apmsEWA + _sampleWeight * _cM.apmsPlayer;
             // Scaled up by 15%, then by a random factor between 0.95 and 1.05: an average of 2
             // gives 2.3, then between about 2.19 and 2.42.
             float sample = apmsEWA * (1f + _eccentricityPercent);

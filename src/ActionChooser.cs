@@ -28,16 +28,16 @@ public class ActionChooser
 
     public Node FindBiggestNeighbour()
     {
-        Node nodalOp = null;
+        Node biggest = null;
         foreach (var node in _parent.Front)
         {
             // Strict greater-than keeps the first node found among equal values; an empty front
             // gives null.
-            if (nodalOp == null || node.value > nodalOp.value)
+            if (biggest == null || node.value > biggest.value)
             {
-                nodalOp = node;
+                biggest = node;
             }
         }
-        return nodalOp;
+        return biggest;
     }
 }

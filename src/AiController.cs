@@ -93,12 +93,12 @@ public class AiController : MonoBehaviour
         {
             foreach (var item in node.Links)
             {
-                var nf = item.GetOther(node);
+                var neighbour = item.GetOther(node);
                 // Contains keeps a node reached through several owned neighbours from being listed
                 // twice.
-                if (nf.Status != EPossession.Player2 && !Front.Contains(nf))
+                if (neighbour.Status != EPossession.Player2 && !Front.Contains(neighbour))
                 {
-                    Front.Add(nf);
+                    Front.Add(neighbour);
                 }
             }
         }

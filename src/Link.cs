@@ -24,13 +24,13 @@ public class Link : MonoBehaviour
 
     private void Awake()
     {
-        Match regex = Regex.Match(name, MATCHING);
+        Match match = Regex.Match(name, MATCHING);
         // If the name does not match, the serialized _linked array is used as set in the editor.
-        if (regex.Groups.Count == 3)
+        if (match.Groups.Count == 3)
         {
             _linked = new Node[] {
-                GameObject.Find(string.Format("Node_{0}", regex.Groups[1].Value)).GetComponent<Node>(),
-                GameObject.Find(string.Format("Node_{0}", regex.Groups[2].Value)).GetComponent<Node>()
+                GameObject.Find(string.Format("Node_{0}", match.Groups[1].Value)).GetComponent<Node>(),
+                GameObject.Find(string.Format("Node_{0}", match.Groups[2].Value)).GetComponent<Node>()
 
 
             };

@@ -198,7 +198,7 @@ public class Node : MonoBehaviour
     /// </summary>
     private void    Update()
     {
-        int conexion = 0;
+        int connection = 0;
         // Redrawn every frame so a Boost added to _value shows up.
         _val.text = String.Format(" {0}", _value);
 
@@ -217,11 +217,11 @@ public class Node : MonoBehaviour
           // also applies to neutral nodes.
           if (link.GetOtherValue(this) == Status)
           {
-            conexion = 1;
+            connection = 1;
           }
         }
         // This reset runs on every frame the condition holds, not just once.
-        if (conexion == 0)
+        if (connection == 0)
           Disconnect();
     }
 
@@ -334,18 +334,18 @@ public class Node : MonoBehaviour
     {
         // Conquest needs every link to report done in the same frame. With no links the flag stays
         // true, so conquest happens on the first update.
-        bool    an = true;
+        bool    allDone = true;
 
         // iterate through the linked nodes
         foreach (Link other in others)
         {
             // &= on bool evaluates every LnkUpdate, so all links advance each frame even after one
             // returns false.
-            an &= other.LnkUpdate(this, dt);
+            allDone &= other.LnkUpdate(this, dt);
         }
 
         // resetting the current node if all of the nodes are completed
-        if (an == true)
+        if (allDone == true)
         {
             // we conquer the node
             onConquest();
@@ -435,7 +435,7 @@ public class Node : MonoBehaviour
             return false;
 
         // Gets the other player 'team'
-        EPossession cPlayer = player == EPossession.Player1
+        EPossession otherPlayer = player == EPossession.Player1
             ? EPossession.Player2 : EPossession.Player1;
 
         if (Status == EPossession.None)
@@ -450,7 +450,7 @@ public class Node : MonoBehaviour
                     return true;
             }
         }
-        else if (Status == cPlayer)
+        else if (Status == otherPlayer)
         {
 
             // we check if the player is next to this one.
@@ -458,7 +458,7 @@ public class Node : MonoBehaviour
             {
                 // ownCnt counts the owner's side and othCnt the other side, which is player.
                 EPossession value = link.GetOtherValue(this);
-                if (value == cPlayer)
+                if (value == otherPlayer)
                     ownCnt += 1;
                 else if (value != EPossession.None)
                     othCnt += 1;
@@ -484,7 +484,7 @@ public class Node : MonoBehaviour
         // opponent's nodes, and only when this node is not Fix. Any other power-up gets an empty
         // list.
         List<Link>  links = new List<Link>();
-        EPossession cPlayer = player == EPossession.Player1
+        EPossession otherPlayer = player == EPossession.Player1
             ? EPossession.Player2 : EPossession.Player1;
 
         // capture and generator powerup use current player nodes
@@ -505,7 +505,7 @@ public class Node : MonoBehaviour
         {
             foreach (Link link in _links)
             {
-                if (link.GetOtherValue(this) == cPlayer)
+                if (link.GetOtherValue(this) == otherPlayer)
                     links.Add(link);
             }
         }
@@ -614,7 +614,7 @@ public class Node : MonoBehaviour
         if (_capturing == true)
             return false;
         // gets the other player "team"
-        EPossession cPlayer = player == EPossession.Player1
+        EPossession otherPlayer = player == EPossession.Player1
             ? EPossession.Player2 : EPossession.Player1;
 
 
@@ -627,7 +627,7 @@ public class Node : MonoBehaviour
             }
 
             // nuke can only be used in other's nodes
-            if (pw == EPowerUp.Nuke && Status == cPlayer)
+            if (pw == EPowerUp.Nuke && Status == otherPlayer)
             {
                 return true;
             }

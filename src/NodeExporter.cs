@@ -19,13 +19,13 @@ public class NodeExporter : MonoBehaviour
                 // Expects the renderer's material name to contain " (Instance)"; without it
                 // IndexOf gives -1 and Substring throws.
                 int bracket = material.IndexOf(" (Instance)");
-                string material2 = material.Substring(0, bracket);
+                string materialName = material.Substring(0, bracket);
                 // Columns are the node name minus its first five characters, x and z rounded to
                 // whole units, and the material name, with "Default-Material" written as
                 // "default".
-                var stwin = $"{item.name.Substring(5)},{Mathf.Round(coord.x)},{Mathf.Round(coord.z)},{(material2 == "Default-Material" ? "default" : material2)}";
-                Debug.Log(stwin);
-                sw.WriteLine(stwin);
+                var row = $"{item.name.Substring(5)},{Mathf.Round(coord.x)},{Mathf.Round(coord.z)},{(materialName == "Default-Material" ? "default" : materialName)}";
+                Debug.Log(row);
+                sw.WriteLine(row);
             }
         }
     }

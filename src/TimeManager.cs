@@ -5,7 +5,7 @@ public class TimeManager : MonoBehaviour, IManager
 {
     [SerializeField]
     private Text _timer;
-    int tmp;
+    int _seconds;
 
     private void Awake()
     {
@@ -17,14 +17,14 @@ public class TimeManager : MonoBehaviour, IManager
         // Truncates to one decimal for display, e.g. 12.37 becomes 12.3; Timer() returns whole
         // seconds, 12.
         var time = (int)(Time.timeSinceLevelLoad * 10) / 10f;
-        tmp = (int)time;
+        _seconds = (int)time;
         if (_timer != null)
             _timer.text = $"Timer: {time}";
     }
 
     public int Timer()
     {
-        return tmp;
+        return _seconds;
     }
 
     private void OnDestroy()
