@@ -47,7 +47,7 @@ public class AiController : MonoBehaviour
         // One chance per unit of APM; a fractional remainder such as 2.4 still gets a third roll.
         for (; newApm > 0; newApm--)
         {
-            // On the moyenne, the AI will do one action every 3 clicks
+            // On average, the AI will do one action every 3 clicks
             if (Random.Range(0, 10) > 6)
             {
                 var n = _aC.FindBiggestNeighbour();

@@ -18,7 +18,7 @@ public class GameManager : MonoBehaviour
                 Fix = true,
                 active = true
             });
-        // On découvre les voisins
+        // We reveal the neighbours
         tmp.GetComponent<Node>().DiscoverNeighbours();
 
         tmp = GameObject.Find("Node_40");
